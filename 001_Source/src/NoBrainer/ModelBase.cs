@@ -1,0 +1,8 @@
+namespace WeldeVik.NoBrainer
+{
+    public class ModelListItemBase
+    {
+        
+    }
+
+}

@@ -1,0 +1,10 @@
+namespace WeldeVik.NoBrainer
+{
+  public class ControllerBase
+  {
+    public ControllerBase()
+    {
+
+    }
+  }
+}

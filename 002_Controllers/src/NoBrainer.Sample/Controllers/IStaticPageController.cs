@@ -1,0 +1,8 @@
+namespace WeldeVik.NoBrainer.Sample.Controllers
+{
+    public interface IStaticPageController
+    {
+        ModelBase Default(ModelBase model);
+    }
+    
+}

@@ -1,6 +1,6 @@
 namespace WeldeVik.NoBrainer
 {
-    public class ModelListItemBase
+    public class ModelListItemBase : ModelBase
     {
         
     }

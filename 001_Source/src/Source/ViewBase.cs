@@ -82,7 +82,7 @@ namespace WeldeVik.NoBrainer
       {
         if (!String.IsNullOrEmpty(_CmsMvcXmlFilePath)) return _CmsMvcXmlFilePath;
 
-        _CmsMvcXmlFilePath = String.Format("{0}\\{1}.xml", Engine.CmsXmlDirectory, this.Controller.GetType().FullName);
+        _CmsMvcXmlFilePath = Path.Combine(Engine.CmsXmlDirectory, this.Controller.GetType().FullName + ".xml");
         
         return _CmsMvcXmlFilePath;
       }

@@ -75,7 +75,7 @@ namespace WeldeVik.NoBrainer.Sample.Controllers
                     {
                         view.TagList = postTags.TagList;
                     }
-                    var user = _Repository.GetUser(post.UserId);
+                    var user = _Repository.GetUser(view.UserId);
                     if (user != null)
                     {
                         view.UserName = user.UserName;

@@ -29,7 +29,7 @@ namespace WeldeVik.NoBrainer
     /// <summary>
     /// The parsed extensions
     /// </summary>
-    private static string[] Extensions { get; set; }
+    internal static string[] Extensions { get; private set; }
 
     #endregion
 

@@ -58,7 +58,8 @@ namespace WeldeVik.NoBrainer
 
       this._PhysicalFile = Path.GetFullPath(Path.Combine(applicationPath, this._Url));
 
-      if (!this._PhysicalFile.StartsWith(applicationPath, StringComparison.OrdinalIgnoreCase))
+      if (!this._PhysicalFile.StartsWith(applicationPath, StringComparison.OrdinalIgnoreCase) ||
+          !Engine.Extensions.Any(extension => Path.GetExtension(this._PhysicalFile).ToLowerInvariant().Contains(extension)))
         throw new HttpException(404, String.Format("NoBrainer: File not found for {0}", Request.RawUrl));
 
       using (StreamReader sr = new StreamReader(this._PhysicalFile))

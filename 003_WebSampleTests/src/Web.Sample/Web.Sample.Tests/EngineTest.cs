@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Threading;
+using System.Web;
+using System.Web.Hosting;
 using WeldeVik.NoBrainer.Sample.Controllers;
 using Xunit;
 
@@ -58,6 +60,23 @@ namespace WeldeVik.NoBrainer.Sample.Tests
                 Thread.Sleep(100);
 
             Assert.Equal("After", ViewTitle());
+        }
+   
+        [Fact]
+        public void Processor_RefusesAFileOutsideTheStitchingExtensions()
+        {
+            Engine.Boot(() => new NoCache(), _Directory, "*.xml", "html");
+            File.WriteAllText(Path.Combine(_Directory, "Web.config"), "<configuration />");
+            // Under Mono, Request.PhysicalApplicationPath reads the AppDomain's ".appPath"
+            AppDomain.CurrentDomain.SetData(".appPath", _Directory);
+            var processor = new NoBrainerProcessor();
+            var context = new HttpContext(new SimpleWorkerRequest("/", _Directory, "NoBrainerProcessor.aspx", "Url=/Web.config", TextWriter.Null));
+
+            var refusal = Assert.ThrowsAny<HttpException>(() => processor.ProcessRequest(context));
+            AppDomain.CurrentDomain.SetData(".appPath", null);
+
+            var notFound = Assert.IsType<HttpException>(refusal.InnerException);
+            Assert.Equal(404, notFound.GetHttpCode());
         }
     }
 }

@@ -61,7 +61,7 @@ namespace WeldeVik.NoBrainer.Sample.Tests
 
             Assert.Equal("After", ViewTitle());
         }
-   
+
         [Fact]
         public void Processor_RefusesAFileOutsideTheStitchingExtensions()
         {

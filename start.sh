@@ -4,7 +4,7 @@
 # nginx, on PORT+1, until it is stopped (Ctrl+C); then it stops both.
 set -euo pipefail
 root=$(cd "$(dirname "$0")" && pwd)
-app=$root/002_Controllers/src/NoBrainer.Sample
+app=$root/NoBrainer.Sample
 port=${1:-${PORT:-8080}}
 dotnet build "$app/NoBrainer.Sample.csproj"
 [ -f "$app/App_Data/NoBrainer.sqlite" ] || sqlite3 "$app/App_Data/NoBrainer.sqlite" < "$app/App_Data/Schema.sql"

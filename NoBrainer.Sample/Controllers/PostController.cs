@@ -58,7 +58,7 @@ namespace WeldeVik.NoBrainer.Sample.Controllers
 
         public Post CreatePostLoad(Post post)
         {
-            post.Status = 1;//For positive load
+            post.Status = (int)ePostStatus.Published;//For positive load
             return post;
         }
 
@@ -68,7 +68,7 @@ namespace WeldeVik.NoBrainer.Sample.Controllers
             var view = _Repository.GetPost(post); //Better not to send the whole object, but as of now that's not an issue
             if (view != null)
             {
-                if (view.Status != 2)
+                if (view.Status != (int)ePostStatus.Deleted)
                 {
                     var postTags =  _Repository.GetTagList(post);
                     if (postTags != null)

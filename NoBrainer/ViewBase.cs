@@ -136,8 +136,8 @@ namespace WeldeVik.NoBrainer
     #region Compiled Query
 
     private static readonly Func<ModelBase, PropertyInfo[]> GetUserProperties =
-      Model =>
-        (from property in Model.GetType().GetProperties()
+      model =>
+        (from property in model.GetType().GetProperties()
         where !ViewUtilities.IsPropertyForInternalUse(property.Name)
         select property).ToArray();
 
@@ -157,7 +157,7 @@ namespace WeldeVik.NoBrainer
           this.EnsureControlGraph();
 
           // Build the ViewModel from ViewControls
-          this.Model = ViewUtilities.Bind(this, (M)this.Model, this.ControlGraph, this.UserProperties);
+          this.Model = ViewUtilities.Bind(this, this.Model, this.ControlGraph, this.UserProperties);
 
           // Invoke the bound action on the Controller itself
           this.Model = func(this.Model);
@@ -236,7 +236,7 @@ namespace WeldeVik.NoBrainer
       // Reset the control lookup graph
       this.ControlList = ViewUtilities.BuildControlGraph<M>(this, this.Model);
       this.ControlGraph = (Lookup<string, ViewControl>)
-        this.ControlList.Select(c => c).ToLookup(c => c.ModelProperty, c => c);
+        this.ControlList.ToLookup(c => c.ModelProperty, c => c);
 
       // Ignore if the CmsMvcXml file path is invalid
       if (!File.Exists(this.CmsMvcXmlFilePath)) return;

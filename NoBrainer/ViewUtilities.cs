@@ -102,8 +102,7 @@ namespace WeldeVik.NoBrainer
 
             foreach (var message in viewModel.ErrorMessages)
             {
-                var message1 = message;
-                var matches = messagesControl.Where(control => control.ModelPropertyValue == message1.Key);
+                var matches = messagesControl.Where(control => control.ModelPropertyValue == message.Key);
                 foreach (var match in matches)
                 {
                     SetControlValue(match.ActualControl, message.Value);

@@ -45,12 +45,12 @@ namespace WeldeVik.NoBrainer
             foreach (var property in props)
             {
 
-                var viewProperties = property.GetValue(viewModel, null);
+                var propertyValue = property.GetValue(viewModel, null);
 
-                if (viewProperties == null)
+                if (propertyValue == null)
                     continue;
 
-                var genericArgs = viewProperties.GetType().GetGenericArguments();
+                var genericArgs = propertyValue.GetType().GetGenericArguments();
 
                 var matchingControls = new[] { Constants.Model, Constants.ModelList }
                     .Select(viewItem => controlGraph[viewItem])
@@ -65,11 +65,11 @@ namespace WeldeVik.NoBrainer
                             continue;
 
                         SetControlValueObject(FindControlRecursively(root, modelControl.ActualControl.ID),
-                                              viewProperties);
+                                              propertyValue);
                     }
                     else
                     {
-                        SetControlValue(FindControlRecursively(root, modelControl.ActualControl.ID), string.Format(modelControl.ModelPropertyFormat ?? "{0}", viewProperties));
+                        SetControlValue(FindControlRecursively(root, modelControl.ActualControl.ID), string.Format(modelControl.ModelPropertyFormat ?? "{0}", propertyValue));
                     }
                 }
             }
